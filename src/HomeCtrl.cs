@@ -142,6 +142,15 @@ public class HomeCtrl : SceneCtrl
         }
     }
 
+    /// <summary>
+    /// Btn_Mode: switches between the arcade and the timed mode.
+    /// </summary>
+    public void ChangeMode()
+    {
+        AudioManager.Play(14);
+        GameManager.Mode = 1 - GameManager.Mode;
+    }
+
     public void EnterGame()
     {
         TJGA.Event("mode_normal");

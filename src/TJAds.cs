@@ -20,7 +20,7 @@ public static class TJAds
     /// <summary>
     /// 实现此接口的类会与TJAds相关联。
     /// </summary>
-    public class Api : TJDK.KBI<Api>
+    public class Api : KBI<Api>
     {
         /// <summary>
         /// 广告类型计数器。
@@ -107,7 +107,9 @@ public static class TJAds
         RIGHT = 5,
         CENTER = 17,
         TOP = 48,
-        BOTTOM = 80
+        BOTTOM = 80,
+        主界面_底条广告位 = BOTTOM,
+        game = BOTTOM
     }
 
     static CallbackInfo wakeUpActions = new CallbackInfo();

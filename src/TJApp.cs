@@ -12,7 +12,7 @@ public static class TJApp
 	/// 当前所属渠道的定义字符串。
 	/// </summary>
 	public static string channel{
-		get{ return KBI<APP.Manager>.instance.channel; }
+		get{ return KBI<VELMENEX.DevKit.APP.Manager>.instance.channel; }
 	}
 	/// <summary>
 	/// 退出游戏。

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using TJIap;
+using static TJIap;
 using VELMENEX.DevKit;
 
 namespace VELMENEX.SDK.UCGameSaSdk
