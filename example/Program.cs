@@ -16,7 +16,17 @@ public static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Start(args.Length > 0 && args[0] == "demo");
+        // WIDTHxHEIGHT sets the screen size, e.g. 720x1560 for a tall screen.
+        foreach (string arg in args)
+        {
+            string[] size = arg.Split('x');
+            if (size.Length == 2)
+            {
+                UnityEngine.Screen.width = int.Parse(size[0]);
+                UnityEngine.Screen.height = int.Parse(size[1]);
+            }
+        }
+        Start(Array.IndexOf(args, "demo") >= 0);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -65,7 +75,15 @@ public static class Program
             case "type":
                 InputField field = Find(words[1]).GetComponent<InputField>();
                 field.text = string.Join(" ", words, 2, words.Length - 2);
-                field.onEndEdit.Invoke(field.text);
+                // Unity's event system logs an exception thrown by a handler and carries on.
+                try
+                {
+                    field.onEndEdit.Invoke(field.text);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
                 Run(1);
                 return string.Empty;
             case "swipe":

@@ -429,7 +429,9 @@ public static class Scene
         show.priceText = Label(show.BtnBuy.transform, "Price", "6元");
         shop.BallContent = Node(page, "Content").transform;
         Transform prefabs = Node(t, "Prefabs", false).transform;
-        ShopBallSkin tile = Add<ShopBallSkin>(prefabs, "BallTile");
+        // Tile prefabs are inactive, as the game's are: a tile wakes once parented, so its sibling
+        // index is its id.
+        ShopBallSkin tile = Add<ShopBallSkin>(prefabs, "BallTile", false);
         tile.BallImg = Img(tile.transform, "Ball");
         tile.LockImg = Img(tile.transform, "Lock");
         Button choose = Btn(tile.transform, "Button", tile.Choose);
@@ -470,7 +472,7 @@ public static class Scene
 
     static Transform SceneTile(Transform parent)
     {
-        SceneSkin tile = Add<SceneSkin>(parent, "SceneTile");
+        SceneSkin tile = Add<SceneSkin>(parent, "SceneTile", false);
         tile.SceneImg = tile.gameObject.AddComponent<Image>();
         tile.Lock = Img(tile.transform, "Lock");
         return tile.transform;

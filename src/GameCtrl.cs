@@ -173,12 +173,12 @@ public class GameCtrl : SceneCtrl
                     BlackImg.DOFade(180f / 0xff, 1);
                 }
             }
+            lefttime = value;
             // The 2.5 s after the time runs out give a shot still in the air a chance to score.
             if (value < -2.5f)
             {
                 GameOver();
             }
-            lefttime = value;
         }
     }
 

@@ -250,7 +250,7 @@ public class MatchCtrl : SceneCtrl
         Umeng.GA.StartLevel("level" + (CurrentLv + 1));
 
         GameCtrl.bo_match = true;
-        MatchTarget = GameDataManager.MatchTarget[CurrentMatch][CurrentLv];
+        MatchTarget = GameDataManager.MatchTarget[CurrentLv][CurrentMatch];
 
         // The level index doubles as the GameType, so level 0 is 游戏得分 and level 6 is 压哨球.
         GT = (GameType)CurrentLv;
@@ -352,7 +352,7 @@ public class MatchCtrl : SceneCtrl
             PlayerPrefs.SetInt("Ticket" + CurrentMatch, System.DateTime.Now.Day);
 
             GameCtrl.bo_match = true;
-            MatchTarget = GameDataManager.MatchTarget[CurrentMatch][CurrentLv];
+            MatchTarget = GameDataManager.MatchTarget[CurrentLv][CurrentMatch];
             GT = (GameType)CurrentLv;
             GameManager.instance.ChangeTo(GameManager.SceneName.Game);
         }

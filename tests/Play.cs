@@ -19,8 +19,11 @@ public sealed class Play : IDisposable
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public readonly StringWriter Log = new StringWriter();
 
-    public Play(SystemLanguage language = SystemLanguage.ChineseSimplified, bool demo = false)
+    readonly int height;
+
+    public Play(SystemLanguage language = SystemLanguage.ChineseSimplified, bool demo = false, int height = 1280)
     {
+        this.height = height;
         Directory.CreateDirectory(Dir);
         Application.persistentDataPath = Dir;
         Application.systemLanguage = language;
@@ -74,6 +77,7 @@ public sealed class Play : IDisposable
         {
             initial.Key.SetValue(null, Copy(initial.Value));
         }
+        UnityEngine.Screen.height = height;
         UnityEngine.Random.InitState(1);
         Program.Start(demo);
     }
