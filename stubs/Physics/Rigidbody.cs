@@ -8,7 +8,7 @@ namespace UnityEngine
     /// <summary>A body moved by Physics.Simulate when it carries a SphereCollider and is not kinematic.</summary>
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1, drag;
         public bool useGravity = true, isKinematic;
         internal Vector3 accel;
@@ -49,12 +49,6 @@ namespace UnityEngine
         public bool isTrigger;
         public bool enabled = true;
         public PhysicMaterial sharedMaterial;
-
-        public PhysicMaterial material
-        {
-            get { return sharedMaterial; }
-            set { sharedMaterial = value; }
-        }
 
         /// <summary>The Rigidbody on this object or the nearest parent.</summary>
         public Rigidbody attachedRigidbody

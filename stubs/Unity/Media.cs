@@ -5,8 +5,6 @@ using BitMiracle.LibJpeg;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public class Texture : Object
     {
         public int width { get; protected set; }
@@ -17,33 +15,12 @@ namespace UnityEngine
     {
         readonly Color32[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
             pixels = new Color32[width * height];
         }
-
-        public TextureFormat format { get; }
-
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
-        }
-        public Color[] GetPixels()
-        {
-            Color[] r = new Color[pixels.Length];
-            for (int i = 0; i < r.Length; i++) r[i] = pixels[i];
-            return r;
-        }
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i];
-        }
-        public void Apply() { }
 
         // Rows are stored bottom-up as in Unity; JPEG rows go top-down.
         public byte[] EncodeToJPG(int quality = 75)
@@ -88,7 +65,7 @@ namespace UnityEngine
     {
         public static Texture2D CaptureScreenshotAsTexture(int superSize = 1)
         {
-            return new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false) { name = "Screenshot" };
+            return new Texture2D(Screen.width, Screen.height) { name = "Screenshot" };
         }
 
         public static void CaptureScreenshot(string filename, int superSize = 1)
