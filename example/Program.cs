@@ -75,15 +75,7 @@ public static class Program
             case "type":
                 InputField field = Find(words[1]).GetComponent<InputField>();
                 field.text = string.Join(" ", words, 2, words.Length - 2);
-                // Unity's event system logs an exception thrown by a handler and carries on.
-                try
-                {
-                    field.onEndEdit.Invoke(field.text);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                Handle(() => field.onEndEdit.Invoke(field.text));
                 Run(1);
                 return string.Empty;
             case "swipe":
@@ -156,16 +148,35 @@ public static class Program
         {
             return "can't tap " + path + "\n";
         }
-        if (button != null)
+        Handle(() =>
         {
-            button.onClick.Invoke();
-        }
-        else
-        {
-            toggle.isOn = true;
-        }
+            if (button != null)
+            {
+                button.onClick.Invoke();
+            }
+            else
+            {
+                toggle.isOn = true;
+            }
+        });
         Run(1);
         return string.Empty;
+    }
+
+    /// <summary>
+    /// Runs a UI handler; as Unity's event system does, an exception it throws is logged and the
+    /// game carries on.
+    /// </summary>
+    static void Handle(Action handler)
+    {
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
     }
 
     /// <summary>

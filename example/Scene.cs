@@ -199,8 +199,8 @@ public static class Scene
         BuildOthers(data, redeem, teach, gmPanel, pm);
 
         camera.gameObject.SetActive(true);
-        managerRoot.gameObject.SetActive(true);
         sdk.gameObject.SetActive(true);
+        managerRoot.gameObject.SetActive(true);
         world.gameObject.SetActive(true);
         Canvas.gameObject.SetActive(true);
         // The shop wakes at load, so ShopCtrl.instance exists before any purchase uses it.

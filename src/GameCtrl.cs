@@ -250,6 +250,7 @@ public class GameCtrl : SceneCtrl
             SkillResurrectionNum++;
             Resurrection();
             Umeng.GA.FinishLevel("level0");
+            TJGA.FinishLevel("level0");
         }
         else if (bo_match)
         {

@@ -270,11 +270,11 @@ public class GameManager : MonoBehaviour
         CurrentSceneID = CurrentSceneID;
         ShakeOff.SetActive(!ShakePhone);
         NoAdTip.SetActive(false);
+        TJCfg.WaitForData(() => TJCfg.adOpen = !IsNoAD());
     }
 
     void Start()
     {
-        TJCfg.WaitForData(() => TJCfg.adOpen = !IsNoAD());
         TjminiCon.instance.StartShow();
         ChangeTo(SceneName.Home);
     }

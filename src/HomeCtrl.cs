@@ -160,6 +160,7 @@ public class HomeCtrl : SceneCtrl
         GameManager.instance.ChangeTo(GameManager.SceneName.Game);
 
         Umeng.GA.StartLevel( "level" + 0 );
+        TJGA.StartLevel("level" + 0);
 
         if ( !GameManager.IsNoAD() )
         {

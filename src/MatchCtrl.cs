@@ -248,6 +248,7 @@ public class MatchCtrl : SceneCtrl
         TJGA.Event("start");
 
         Umeng.GA.StartLevel("level" + (CurrentLv + 1));
+        TJGA.StartLevel("level" + (CurrentLv + 1));
 
         GameCtrl.bo_match = true;
         MatchTarget = GameDataManager.MatchTarget[CurrentLv][CurrentMatch];

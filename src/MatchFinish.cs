@@ -37,6 +37,7 @@ public class MatchFinish : SceneCtrl
                 // CurrentLv 3 gives (2-1)*7+4 = 11.
                 int lv = (AchievementCtrl.AchieveLv - 1) * 7 + (MatchCtrl.instance.CurrentLv + 1);
                 Umeng.GA.FinishLevel("level" + lv);
+                TJGA.FinishLevel("level" + lv);
             }
             // Incremented after the analytics call, so the reported level is the one just cleared.
             MatchCtrl.instance.CurrentLv++;
@@ -48,6 +49,7 @@ public class MatchFinish : SceneCtrl
             int lv = (AchievementCtrl.AchieveLv - 1) * 7 + (MatchCtrl.instance.CurrentLv + 1);
             TJGA.Event("match_fail");
             Umeng.GA.FailLevel("level" + lv);
+            TJGA.FailLevel("level" + lv);
             SetShopBall();
             TitleImg.overrideSprite = FailSp;
             // Only a level beyond the saved progress is rolled back; levels up to CurrentSave are

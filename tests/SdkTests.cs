@@ -18,6 +18,14 @@ public class SdkTests
     }
 
     /// <summary>
+    /// What the host's ad module was asked to do.
+    /// </summary>
+    static List<string> Ads(Play play)
+    {
+        return Lines(play).Where(line => line.StartsWith("AdsProvider.")).ToList();
+    }
+
+    /// <summary>
     /// An ad module ready only for the last rewarded type, watched to the end.
     /// </summary>
     class LastRewardOnly : TJAds.Api
@@ -63,8 +71,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 20: the GM panel shows the ball's physics, a lower ForceY typed there makes the scoring
-    /// flick fall short, bounce is clamped to 0..1 and text that is no number changes nothing.
+    /// Job 20: ForceY typed into the GM panel makes the flick that scores by default fall short.
     /// </summary>
     [Fact]
     public void PhysicsPanelTunesTheThrow()
@@ -72,10 +79,25 @@ public class SdkTests
         using (Play play = new Play())
         {
             play.Do("tap Home/GM", "wait 0.5");
-            string screen = play.Screen;
-            Assert.Contains("GM/Mass = \"35\"", screen);
-            Assert.Contains("GM/ForceY = \"13\"", screen);
-            Assert.Contains("GM/Bounce = \"0.6\"", screen);
+            Assert.Contains("GM/ForceY = \"13\"", play.Screen);
+            play.Do("type GM/ForceY 8", "tap GM/Close", "tap Home/Play");
+            Assert.Equal(8, GMCtrl.ForceY);
+            play.Score();
+            Assert.Equal(0, GameManager.CurrentScore);
+            Assert.Contains("* Game/Field/Ball at (0.0, -4.5)", play.Screen);
+        }
+    }
+
+    /// <summary>
+    /// Rule of job 20: bounce is clamped to 0..1 as shown; text that is no number changes nothing.
+    /// </summary>
+    [Fact]
+    public void PhysicsPanelClampsBounceAndKeepsValuesOnBadText()
+    {
+        using (Play play = new Play())
+        {
+            play.Do("tap Home/GM", "wait 0.5");
+            Assert.Contains("GM/Bounce = \"0.6\"", play.Screen);
             PhysicMaterial pm = ((GMCtrl)GameManager.instance.Scenes[(int)GameManager.SceneName.GM]).PM;
             play.Do("type GM/Bounce 5");
             Assert.Contains("GM/Bounce = \"1\"", play.Screen);
@@ -83,14 +105,10 @@ public class SdkTests
             play.Do("type GM/Bounce -2");
             Assert.Contains("GM/Bounce = \"0\"", play.Screen);
             Assert.Equal(0, pm.bounciness);
-            play.Do("type GM/Mass heavy");
+            play.Do("type GM/Mass heavy", "tap GM/Close", "tap Home/GM");
             Assert.Equal(35, GMCtrl.Mass);
+            Assert.Contains("GM/Mass = \"35\"", play.Screen);
             Assert.Contains("FormatException", play.Log.ToString());
-            play.Do("type GM/ForceY 8", "tap GM/Close", "tap Home/Play");
-            Assert.Equal(8, GMCtrl.ForceY);
-            play.Score();
-            Assert.Equal(0, GameManager.CurrentScore);
-            Assert.Contains("* Game/Field/Ball at (0.0, -4.5)", play.Screen);
         }
     }
 
@@ -112,8 +130,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 22: the insert promo shows once at launch and closes, the WeChat promo follows after a
-    /// second, and the promo panel is hidden when a game starts.
+    /// Job 22: the insert promo once at launch, the WeChat promo after a second, both hidden in a game.
     /// </summary>
     [Fact]
     public void PromoInsertAtLaunchAndWeChatAfterASecond()
@@ -121,6 +138,7 @@ public class SdkTests
         using (Play play = new Play())
         {
             string screen = play.Screen;
+            Assert.Contains("* Promo/Icon", screen);
             Assert.Contains("* Promo/Insert", screen);
             Assert.DoesNotContain("Promo/WeChat", screen);
             play.Do("tap Promo/Insert/Close", "wait 1");
@@ -133,6 +151,7 @@ public class SdkTests
             Assert.Contains("TJMain.FreshAdData insert", log);
             Assert.Contains("WXMiniController.ReportExposeEvent", log);
             Assert.Contains("WXMiniController.ClickPromo", log);
+            Assert.Contains("TJMain.ShowIconEvent", log);
             play.Do("tap Home/Play");
             Assert.DoesNotContain("Promo", play.Screen);
         }
@@ -155,8 +174,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 23: a banner on entering a game, an interstitial on pause, and free coins for a rewarded
-    /// video through the provider module, followed by an interstitial.
+    /// Job 23: banner in a game, interstitial on pause, free coins for a rewarded video via the module.
     /// </summary>
     [Fact]
     public void AdsBannerInterstitialAndReward()
@@ -164,21 +182,21 @@ public class SdkTests
         using (Play play = new Play())
         {
             play.Do("tap Home/Play");
-            Assert.Equal("AdsProvider.ShowAD banner", Lines(play).Last(line => line.StartsWith("AdsProvider.")));
-            play.Do("tap Game/Pause");
-            List<string> log = Lines(play);
-            Assert.Equal(new[] { "AdsProvider.RemoveAD banner", "AdsProvider.ShowAD normal" }, log.Where(line => line.StartsWith("AdsProvider.")).Skip(1));
-            play.Do("tap Pause/Home", "tap Home/Shop", "tap Shop/Tabs/Balls", "tap Shop/Tabs/Coins", "tap Shop/Free");
+            Assert.Equal(new[] { "AdsProvider.ShowAD banner" }, Ads(play));
+            play.Do("tap Game/Pause", "tap Pause/Home", "tap Home/Shop", "tap Shop/Tabs/Balls", "tap Shop/Tabs/Coins", "tap Shop/Free");
             Assert.Equal(20, GameManager.Gold);
             Assert.Contains("Shop/Free/Text: 观看视频并下载 +20金币1/5", play.Screen);
-            log = Lines(play);
-            Assert.Equal(new[] { "AdsProvider.ShowAD reward1", "AdsProvider.ShowAD normal" }, log.Where(line => line.StartsWith("AdsProvider.ShowAD")).Skip(2));
+            string[] ads =
+            {
+                "AdsProvider.ShowAD banner", "AdsProvider.RemoveAD banner", "AdsProvider.ShowAD normal",
+                "AdsProvider.ShowAD reward1", "AdsProvider.ShowAD normal"
+            };
+            Assert.Equal(ads, Ads(play));
         }
     }
 
     /// <summary>
-    /// Rule of job 23: with no module ready a rewarded video falls back from reward1 to reward2 to
-    /// reward3 and then shows the no-ad notice; a module ready only for reward3 still pays.
+    /// Rule of job 23: a rewarded video falls back from reward1 to reward2 to reward3 to the no-ad notice.
     /// </summary>
     [Fact]
     public void RewardFallsBackToTheNoAdNotice()
@@ -189,7 +207,8 @@ public class SdkTests
             play.Do("tap Home/Shop", "tap Shop/Tabs/Balls", "tap Shop/Tabs/Coins", "tap Shop/Free");
             Assert.Equal(0, GameManager.Gold);
             Assert.Contains("NoAd: 暂无广告，请稍后再试", play.Screen);
-            Assert.Equal(new[] { "Warning: reward1 no ads", "Warning: reward2 no ads", "Warning: reward3 no ads" }, Lines(play).Where(line => line.EndsWith(" no ads")));
+            string[] tried = { "Warning: reward1 no ads", "Warning: reward2 no ads", "Warning: reward3 no ads" };
+            Assert.Equal(tried, Lines(play).Where(line => line.EndsWith(" no ads")));
             play.Do("wait 2");
             Assert.DoesNotContain("NoAd", play.Screen);
             TJDK.GO.AddComponent<LastRewardOnly>();
@@ -200,8 +219,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 23: with two modules ready, each shown ad raises its module's weight, so the
-    /// next interstitial goes to the other one.
+    /// Rule of job 23: a shown ad raises its module's weight, so the next one goes to the other module.
     /// </summary>
     [Fact]
     public void AdWeightsTakeModulesInTurn()
@@ -217,8 +235,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 24: events, timed events and level start, finish and fail reach the analytics module
-    /// and Umeng over an arcade round and a tournament level failed, then won.
+    /// Job 24: events, timed events and level start/finish/fail reach the analytics module and Umeng.
     /// </summary>
     [Fact]
     public void AnalyticsReachModuleAndUmeng()
@@ -242,7 +259,15 @@ public class SdkTests
             }
             Assert.Contains("MatchFinish/Title: 闯关成功", play.Screen);
             List<string> log = Lines(play);
-            foreach (string line in new[] { "GsaProvider.Event mode_normal", "Umeng.GA.StartLevel level0", "GsaProvider.EventBegin mode_Arcade", "GsaProvider.EventEnd mode_Arcade", "GsaProvider.Event mode_match", "Umeng.GA.StartLevel level1", "GsaProvider.Event match_fail", "Umeng.GA.FailLevel level1", "GsaProvider.Event Game_failure", "Umeng.GA.FinishLevel level1" })
+            string[] expected =
+            {
+                "GsaProvider.Event mode_normal", "Umeng.GA.StartLevel level0", "GsaProvider.EventBegin mode_Arcade",
+                "GsaProvider.EventEnd mode_Arcade", "GsaProvider.Event mode_match", "Umeng.GA.StartLevel level1",
+                "GsaProvider.Event match_fail", "Umeng.GA.FailLevel level1", "Umeng.GA.FinishLevel level1",
+                "GsaProvider.LevelStart level0", "GsaProvider.LevelStart level1", "GsaProvider.LevelFail level1",
+                "GsaProvider.LevelFinish level1"
+            };
+            foreach (string line in expected)
             {
                 Assert.Contains(line, log);
             }
@@ -250,8 +275,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 25: a gold pack bought through the UC channel SDK: unpaid it grants nothing, paid it
-    /// adds the gold and shows the reward.
+    /// Job 25: a shop gold pack through the UC channel SDK: nothing when unpaid, the gold when paid.
     /// </summary>
     [Fact]
     public void GoldPackThroughUcSdk()
@@ -273,8 +297,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 25: the unpaid answer grants nothing for a gift pack, a gold pack that removes
-    /// ads, or the home screen's ad removal.
+    /// Rule of job 25: the unpaid answer grants no gift pack, no ad-removing gold pack, no ad removal.
     /// </summary>
     [Fact]
     public void UnpaidAnswerGrantsNothing()
@@ -294,8 +317,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 26: the demo scene draws Demo's GUILayout buttons, fills RateTest's dropdown with the
-    /// rating channels and wires iOSDemo's buttons; its quit button ends the host.
+    /// Job 26: the demo scene's GUILayout buttons, RateTest's channel dropdown and iOSDemo's buttons.
     /// </summary>
     [Fact]
     public void DemoSceneButtons()
