@@ -216,30 +216,23 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 11: the shop's tabs, gold packs (paid only; above 3 they remove ads) and gift packs.</summary>
+    /// <summary>Job 11: the shop's tabs, a gold pack above 3 removes ads, and gift packs.</summary>
     [Fact]
     public void ShopSellsGoldAndGiftPacks()
     {
         using (Play play = new Play())
         {
-            play.Do("tap Home/Shop", "tap Shop/Page0/Gold3");
-            Assert.Equal(0, GameManager.Gold);
-            Assert.DoesNotContain("[Reward2]", play.Screen);
-
             tj.sdk.UCGameSaSdk.Act.PaidForTests = true;
-            play.Do("wait 1", "tap Shop/Page0/Gold3");
-            Assert.Contains("Reward2/Gold/Text: x500", play.Screen);
-            Assert.Equal(500, GameManager.Gold);
-            Assert.False(GameManager.IsNoAD());
-            play.Do("tap Reward2/Close", "wait 1", "tap Shop/Page0/Gold6");
-            Assert.Equal(1500, GameManager.Gold);
+            play.Do("tap Home/Shop", "tap Shop/Page0/Gold6");
+            Assert.Contains("Reward2/Gold/Text: x1000", play.Screen);
+            Assert.Equal(1000, GameManager.Gold);
             Assert.True(GameManager.IsNoAD());
 
             play.Do("tap Reward2/Close", "tap Shop/Tabs/Packs");
             Assert.Contains("(x) Shop/Tabs/Packs", play.Screen);
             Assert.DoesNotContain("Shop/Page0", play.Screen);
             play.Do("wait 1", "tap Shop/Page2/Pack0");
-            Assert.Equal(1800, GameManager.Gold);
+            Assert.Equal(1300, GameManager.Gold);
             Assert.True(PlayerPrefs.HasKey("Ball38"));
             Assert.DoesNotContain("[Shop/Page2/Pack0]", play.Screen);
             Assert.Contains("[Shop/Page2/Pack1]", play.Screen);

@@ -292,6 +292,8 @@ public class SdkTests
             string screen = play.Screen;
             Assert.Contains("Reward2/Gold/Text: x500", screen);
             Assert.Contains("Shop/RewardGold (1): 500", screen);
+            // The 3-yuan pack is the one gold pack that leaves ads on.
+            Assert.False(GameManager.IsNoAD());
             Assert.Contains("UCGameSaSdk_OnCallback = ON_CREATE_ORDER_SUCC", Lines(play));
         }
     }
