@@ -247,7 +247,7 @@ public static class Scene
         Btn(t, "Backgrounds", home.SceneSkin, "场景");
         home.BtnGift = new GameObject[] { Btn(t, "Gift", home.Gift, "礼包").gameObject };
         home.giftPackGo = Btn(t, "Redeem", home.GiftPackageClick, "兑换码").gameObject;
-        home.noAd = Img(Btn(t, "RemoveAd", home.RemoveAd, "去除广告").transform, "Tag").gameObject;
+        home.noAd = Btn(t, "RemoveAd", home.RemoveAd, "去除广告").gameObject;
         Btn(t, "Help", delegate { gm.Scenes[(int)GameManager.SceneName.Teach].OpenScene(); }, "教程");
         Btn(t, "GM", delegate { gm.Scenes[(int)GameManager.SceneName.GM].OpenScene(); });
     }

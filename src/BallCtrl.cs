@@ -79,7 +79,7 @@ public class BallCtrl : MonoBehaviour
         {
             pressed = false;
             Vector3 flick = (Input.mousePosition - downPos) / Screen.width;
-            if (bo_control && flick.y > 0)
+            if (bo_control && Time.timeScale > 0 && flick.y > 0)
             {
                 Throw(flick);
             }

@@ -76,6 +76,7 @@ public class BallSkinCtrl : SceneCtrl {
     public void Choose() {
         // Pressing Choose on the equipped ball starts a game instead.
         if (GameManager.instance.CurrentBallID == ChooseID) {
+            GameCtrl.bo_match = false;
             GameManager.instance.ChangeTo(GameManager.SceneName.Game);
         }else if (PlayerPrefs.HasKey("Ball" + ChooseID)) {
             AudioManager.Play(14);

@@ -113,6 +113,7 @@ public class BuyBallCtrl : SceneCtrl {
         }else {
             TJGA.Event("Free_gift-two");
             GameManager.instance.CurrentBallID = BallID;
+            GameManager.instance.Scenes[1].CG.DOKill();
             GameManager.instance.Scenes[1].CG.DOFade(1, 0.2f);
             GameManager.instance.CloseScene(GameManager.SceneName.Finish);
             GameManager.instance.CloseScene(GameManager.SceneName.BuyBall);

@@ -29,8 +29,7 @@ public class DataCtrl : SceneCtrl {
             //预留作为Rank滚动起点
             int temp = Rank;
 
-            // A Record of 0 or less skips the first bucket and falls into the 10000–49999 bucket.
-            if (GameManager.Record > 0 && GameManager.Record <= 100) {
+            if (GameManager.Record <= 100) {
                 // Random.Range with ints leaves out the max, so this gives 50000–99999.
                 Rank = Random.Range(50000, 100000);
             }else if (GameManager.Record <= 200) {
@@ -67,7 +66,7 @@ public class DataCtrl : SceneCtrl {
             //预留作为Rank滚动起点
             int temp = Rank;
 
-            if (GameManager.Record > 0 && GameManager.Record <= 100) {
+            if (GameManager.Record <= 100) {
                 Rank = Random.Range(50000, 100000);
             }else if (GameManager.Record <= 200) {
                 Rank = Random.Range(10000, 49999);
@@ -98,7 +97,7 @@ public class DataCtrl : SceneCtrl {
         }
 
         //根据分数确定排名范围
-        if (GameManager.Record > 0 && GameManager.Record <= 100) {
+        if (GameManager.Record <= 100) {
             Rank = Mathf.Max(Rank, 50000);
         }else if (GameManager.Record <= 200) {
             Rank = Mathf.Max(Rank, 10000);

@@ -79,6 +79,7 @@ public class FinishCtrl : SceneCtrl
             Btn_BuyBall.GetComponent<RectTransform>().localPosition = new Vector3(Vector3.one.x + 130, Vector3.one.y, Vector3.one.z);
             Btn_Gift.GetComponent<RectTransform>().localPosition = new Vector3(Vector3.one.x + 130, Vector3.one.y, Vector3.one.z);
         }
+        if (PlayerPrefs.GetString("isgame") == "false") rateGo.SetActive(false);
         rateBtn.onClick.AddListener(delegate () {
             TJSDKBase.Instance.RateGame(RateApp.Channel.samsung);
             this.rateGo.SetActive(false);
@@ -239,6 +240,7 @@ public class FinishCtrl : SceneCtrl
     {
         TJGA.Event("Replay");
         GameManager.instance.CloseScene(GameManager.SceneName.Finish);
+        GameManager.instance.Scenes[1].CG.DOKill();
         GameManager.instance.Scenes[1].CG.DOFade(1, 0.2f); ;
         GameCtrl.instance.StartGame();
 

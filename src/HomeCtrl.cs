@@ -93,8 +93,7 @@ public class HomeCtrl : SceneCtrl
             }
         }
 
-        // noAd ends hidden on both branches.
-        noAd.SetActive(false);
+        noAd.SetActive(true);
         if (GameManager.IsNoAD())
         {
             noAd.SetActive(false);

@@ -82,6 +82,7 @@ public class SceneSkinCtrl : SceneCtrl
         // Choosing the background already in use starts the game; a locked one does nothing.
         if (GameManager.instance.CurrentSceneID == ChooseID)
         {
+            GameCtrl.bo_match = false;
             GameManager.instance.ChangeTo(GameManager.SceneName.Game);
         }
         else if (PlayerPrefs.HasKey("Scene" + ChooseID))

@@ -7,6 +7,7 @@ public class TeachCtrl : SceneCtrl
 {
     public void Sure()
     {
+        GameCtrl.bo_match = false;
         GameManager.instance.ChangeTo(GameManager.SceneName.Game);
     }
 }

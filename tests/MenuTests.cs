@@ -331,8 +331,10 @@ public class MenuTests
             Assert.Contains("BallSkin/Choose/Text: 选择", play.Screen);
             play.Do("tap BallSkin/Choose");
             Assert.Equal(1, GameManager.instance.CurrentBallID);
+            GameCtrl.bo_match = true;
             play.Do("tap BallSkin/Choose");
             Assert.Contains("[Game]", play.Screen);
+            Assert.False(GameCtrl.bo_match);
             Assert.Equal("Ball1", GameManager.instance.Ball.sprite.name);
         }
     }
@@ -359,6 +361,11 @@ public class MenuTests
             play.Do("tap SceneSkin/Choose");
             Assert.Equal(1, GameManager.instance.CurrentSceneID);
             Assert.Contains("[SceneSkin]", play.Screen);
+
+            GameCtrl.bo_match = true;
+            play.Do("swipe 300 640 600 640", "wait 1", "tap SceneSkin/Choose");
+            Assert.Contains("[Game]", play.Screen);
+            Assert.False(GameCtrl.bo_match);
         }
     }
 
@@ -368,7 +375,7 @@ public class MenuTests
     {
         using (Play play = new Play())
         {
-            play.Do("tap Home/Play");
+            play.Do("tap Home/Data", "tap Data/Home", "tap Home/Play");
             play.Score();
             play.Score();
             WaitFor(play, "[Finish]", 30);
@@ -479,6 +486,7 @@ public class MenuTests
     {
         using (Play play = new Play())
         {
+            Assert.Contains("[Home/RemoveAd]", play.Screen);
             play.Do("tap Home/RemoveAd", "tap Home/Play");
             Assert.False(GameManager.IsNoAD());
             Assert.Contains("AdsProvider.ShowAD banner", play.Log.ToString());
@@ -488,6 +496,7 @@ public class MenuTests
             play.Do("tap Home/RemoveAd");
             Assert.True(GameManager.IsNoAD());
             play.Restart();
+            Assert.DoesNotContain("Home/RemoveAd", play.Screen);
             play.Log.GetStringBuilder().Clear();
             play.Do("tap Home/Play", "wait 1", "tap Game/Pause");
             Assert.DoesNotContain("AdsProvider.ShowAD", play.Log.ToString());

@@ -284,7 +284,8 @@ public class PlayTests
             play.Do("tap Home/Play");
             play.Miss();
             float left = GameCtrl.instance.LeftTime;
-            play.Do("tap Game/Pause", "wait 3");
+            play.Do("tap Game/Pause");
+            play.Score();
             Assert.Contains("[Pause/Continue]", play.Screen);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(left, GameCtrl.instance.LeftTime);
@@ -293,6 +294,7 @@ public class PlayTests
             Assert.InRange(GameCtrl.instance.LeftTime, left - 1.1f, left - 0.9f);
 
             play.Do("wait 4", "tap Game/Pause");
+            Assert.Equal(0, GameManager.CurrentScore);
             Assert.DoesNotContain("[Pause]", play.Screen);
             play.Do("wait 5", "tap Finish/Home");
 
@@ -373,6 +375,7 @@ public class PlayTests
             GameManager.Record = 76;
             play.Do("tap Finish/Restart");
             Goals(play, 10);
+            Assert.Contains("[Game]", play.Screen);
             play.Do("wait 10");
             Assert.Contains("[Finish]", play.Screen);
             Assert.DoesNotContain("[Resurrection]", play.Screen);
@@ -552,7 +555,8 @@ public class PlayTests
             play.Do("tap Finish/Rate/Yes");
             Assert.DoesNotContain("Finish/Rate", play.Screen);
             Assert.Equal(1, PlayerPrefs.GetInt("RateState"));
-            play.Do("tap Finish/Restart");
+            play.Restart();
+            play.Do("tap Home/Play");
             RunOut(play);
             Assert.DoesNotContain("Finish/Rate", play.Screen);
             string[] opened = play.Log.ToString().Split("Application.OpenURL: market://");

@@ -58,6 +58,7 @@ public class SdkTests
     {
         using (Play play = new Play())
         {
+            GameCtrl.bo_match = true;
             play.Do("tap Home/Help", "wait 0.5");
             Assert.Contains("Teach/Text: 滑动篮球投篮", play.Screen);
             play.Do("tap Teach/Sure");
@@ -65,6 +66,7 @@ public class SdkTests
             Assert.Contains("[Game]", screen);
             Assert.DoesNotContain("[Teach]", screen);
             Assert.DoesNotContain("[Home]", screen);
+            Assert.False(GameCtrl.bo_match);
             play.Score();
             Assert.Equal(1, GameManager.CurrentScore);
         }
