@@ -240,7 +240,7 @@ public static class Program
         {
             sb.Append("  " + path + " = \"" + field.text + "\"\n");
         }
-        else if (text != null && !string.IsNullOrEmpty(text.text) && text.color.a > 0)
+        else if (text != null && !string.IsNullOrEmpty(text.text) && text.color.a >= 1 / 255f)
         {
             sb.Append("  " + path + ": " + text.text.Replace("\n", " / ") + "\n");
         }
@@ -248,14 +248,16 @@ public static class Program
         {
             sb.Append(string.Format(CultureInfo.InvariantCulture, "  * {0} at ({1:0.0}, {2:0.0})\n", path, t.position.x, t.position.y));
         }
-        else if (t.GetComponent<Backboard>() != null || (image != null && text == null && image.color.a > 0))
+        else if (t.GetComponent<Backboard>() != null || (image != null && text == null && image.color.a >= 1 / 255f))
         {
             sb.Append("  * " + path + (image != null && image.fillAmount < 1 ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : string.Empty) + "\n");
         }
+        Vector2 size = Scene.Canvas.GetComponent<RectTransform>().sizeDelta;
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            if (child.gameObject.activeSelf)
+            // What was moved off the screen is not seen.
+            if (child.gameObject.activeSelf && Mathf.Abs(child.position.x) < size.x / 2 && Mathf.Abs(child.position.y) < size.y / 2)
             {
                 Walk(child, path + "/" + Name(child), sb);
             }

@@ -266,7 +266,7 @@ public static class Scene
         game.MatchObj = Node(t, "Match");
         game.MatchText = new Text[] { Label(game.MatchObj.transform, "Goal"), Label(game.MatchObj.transform, "Progress") };
         game.SpecialTip = Label(t, "Tip");
-        game.TipRate = Label(t, "Rate");
+        game.TipRate = Label(game.SpecialTip.transform, "Rate");
         game.TAddTime = Label(t, "AddTime", "+1秒");
         game.TSkill = Label(t, "Skill");
         game.BlackImg = Img(t, "Black");
@@ -561,7 +561,7 @@ public static class Scene
         Btn(board, "Close", match.CloseSaveBoard);
 
         match.TipMatchCG = Add<CanvasGroup>(t, "HelpBoard", false);
-        Label(match.TipMatchCG.transform, "Text", "完成每一关的目标即可过关，失败会退回到保存的关卡。", true);
+        Label(match.TipMatchCG.transform, "Text", "完成每一关的目标即可过关，失败会退回上一关，但不会低于保存的关卡。", true);
         Btn(match.TipMatchCG.transform, "Close", match.CloseMatchTip);
 
         t = matchFinish.transform;

@@ -178,7 +178,7 @@ public class PlayTests
             Assert.Contains("Game/Tip: 新纪录！", play.Screen);
             Goals(play, 4);
             Assert.Equal(15, GameManager.CurrentScore);
-            Assert.Contains("Game/Rate: 火！5x", play.Screen);
+            Assert.Contains("Game/Tip/Rate: 火！5x", play.Screen);
             Assert.Equal(5, GameManager.Gold);
             Assert.Equal(5, GameManager.RewardGold);
             Assert.Equal(15, GameManager.Record);
