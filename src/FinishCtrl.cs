@@ -169,6 +169,7 @@ public class FinishCtrl : SceneCtrl
         {
             CancelInvoke("ReduceCD");
             T_FreeGift.text = LanguageContent[0];
+            Btn_Gift.color = Color.white;
         }
     }
 
@@ -306,11 +307,11 @@ public class FinishCtrl : SceneCtrl
         TJGA.Event("over_free");
         TJGA.Event("Free_gift");
         AudioManager.Play(14);
-        // Only the day of the month is compared, so the same date in another month still counts as
-        // the same day.
-        if (DateTime.Now.Day != PlayerPrefs.GetInt("GiftDay", 0))
+        // The whole date is compared as a day count, so the same day of another month is another day.
+        int today = (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay);
+        if (today != PlayerPrefs.GetInt("GiftDay", 0))
         {
-            PlayerPrefs.SetInt("GiftDay", DateTime.Now.Day);
+            PlayerPrefs.SetInt("GiftDay", today);
             // The first gift of a day gives 120..129 coins, and later ones give 60..79.
             RewardCtrl.RewardNum = UnityEngine.Random.Range(120, 130);
         }

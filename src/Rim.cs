@@ -18,7 +18,7 @@ public class Rim : MonoBehaviour {
             // The backboard only follows hits stronger than 3.5 degrees, trailing the stand by 3.5
             // degrees.
             if (Mathf.Abs(bounce) > 3.5f) {
-                if (Mathf.Abs(point.transform.eulerAngles.z) > 3.5f) {
+                if (Mathf.Abs(Mathf.DeltaAngle(0, point.transform.eulerAngles.z)) > 3.5f) {
                     backboard.SetEulerAnglesZ(point.transform.eulerAngles.z - LorR * 3.5f);
                 }
             }

@@ -99,8 +99,8 @@ public class ShopCtrl : SceneCtrl
 
     private void OnEnable()
     {
-        // Values of 0 or below do not switch the tab, so 0 leaves whichever tab was on.
-        if (TargetToggle > 0)
+        // A negative value does not switch the tab, so -1 leaves whichever tab was on.
+        if (TargetToggle >= 0)
         {
             UIToggle[TargetToggle].isOn = true;
         }

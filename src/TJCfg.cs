@@ -89,14 +89,15 @@ public static class TJCfg
 
 		var cfgs = TJDK.GetComponentsWithInit<Api>();
 		if (config || cfgs.Length < 1) {
-			foreach (var item in waitForDataList) {
+			var items = waitForDataList.ToArray();
+			waitForDataList.Clear();
+			foreach (var item in items) {
 				try{
 					item();
 				} catch(System.Exception ex){
 					Debug.LogException(ex);
 				}
 			}
-			waitForDataList.Clear();
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using BelviNia.Rate;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,9 +73,9 @@ public class iOSDemo : MonoBehaviour {
     }
 
     public void ShowSharePanel() {
-        ScreenCapture.CaptureScreenshot("Sceenshot.png");
+        File.WriteAllBytes(Application.persistentDataPath + "/Sceenshot.jpg", ScreenCapture.CaptureScreenshotAsTexture().EncodeToJPG());
 
-        TJSDKBase.Instance.Share("测试内容", Application.persistentDataPath + "/Sceenshot.png", "测试标题", "http://www.belvinia.com", (bool flag) => {
+        TJSDKBase.Instance.Share("测试内容", Application.persistentDataPath + "/Sceenshot.jpg", "测试标题", "http://www.belvinia.com", (bool flag) => {
             Debug.Log("Show Share Panel");
         }, () => {
             Debug.Log("关闭面板");
@@ -82,9 +83,9 @@ public class iOSDemo : MonoBehaviour {
     }
 
     public void DirectShare() {
-        ScreenCapture.CaptureScreenshot("Sceenshot.png");
+        File.WriteAllBytes(Application.persistentDataPath + "/Sceenshot.jpg", ScreenCapture.CaptureScreenshotAsTexture().EncodeToJPG());
 
-        TJSDKBase.Instance.Share(Platform.QQ, "测试内容", Application.persistentDataPath + "/Sceenshot.png", "测试标题", "http://www.belvinia.com", (bool flag) => {
+        TJSDKBase.Instance.Share(Platform.QQ, "测试内容", Application.persistentDataPath + "/Sceenshot.jpg", "测试标题", "http://www.belvinia.com", (bool flag) => {
             Debug.Log("Direct Share");
         });
     }

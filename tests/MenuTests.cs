@@ -123,7 +123,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Rules: with too little gold the ticket board and the gold save send to the shop; a video still saves.</summary>
+    /// <summary>Rules: with too little gold the ticket board and the gold save send to the shop's gold page; a video still saves.</summary>
     [Fact]
     public void TooLittleGoldSendsToTheShopAndAVideoStillSaves()
     {
@@ -131,10 +131,11 @@ public class MenuTests
         {
             PlayerPrefs.SetInt("Match0", 1);
             play.Restart();
-            play.Do("tap Home/Match", "tap Match/Start");
+            play.Do("tap Home/Shop", "tap Shop/Tabs/Balls", "tap Shop/Home", "tap Home/Match", "tap Match/Start");
             Assert.Contains("Match/TicketBoard/Warning: 金币不足,点击确认前往商店", play.Screen);
             play.Do("tap Match/TicketBoard/Confirm");
             Assert.Contains("(x) Shop/Tabs/Coins", play.Screen);
+            Assert.Contains("[Shop/Free]", play.Screen);
             Assert.Equal(10, GameManager.Gold);
             Assert.False(PlayerPrefs.HasKey("Ticket0"));
 

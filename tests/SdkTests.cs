@@ -194,6 +194,12 @@ public class SdkTests
                 "AdsProvider.ShowAD reward1", "AdsProvider.ShowAD normal"
             };
             Assert.Equal(ads, Ads(play));
+
+            // A callback that waits for the config from inside another one runs once, as does the other.
+            int outer = 0, inner = 0;
+            TJCfg.WaitForData(() => { if (outer++ == 0) { TJCfg.WaitForData(() => inner++); } });
+            Assert.Equal(1, outer);
+            Assert.Equal(1, inner);
         }
     }
 

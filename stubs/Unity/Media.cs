@@ -67,13 +67,6 @@ namespace UnityEngine
         {
             return new Texture2D(Screen.width, Screen.height) { name = "Screenshot" };
         }
-
-        public static void CaptureScreenshot(string filename, int superSize = 1)
-        {
-            string path = Path.Combine(Application.persistentDataPath, filename);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, CaptureScreenshotAsTexture(superSize).EncodeToJPG());
-        }
     }
 
     public sealed class AudioClip : Object
