@@ -73,9 +73,10 @@ public class iOSDemo : MonoBehaviour {
     }
 
     public void ShowSharePanel() {
-        File.WriteAllBytes(Application.persistentDataPath + "/Sceenshot.jpg", ScreenCapture.CaptureScreenshotAsTexture().EncodeToJPG());
+        string filePath = Application.persistentDataPath + "/Sceenshot.jpg";
+        File.WriteAllBytes(filePath, ScreenCapture.CaptureScreenshotAsTexture().EncodeToJPG());
 
-        TJSDKBase.Instance.Share("测试内容", Application.persistentDataPath + "/Sceenshot.jpg", "测试标题", "http://www.belvinia.com", (bool flag) => {
+        TJSDKBase.Instance.Share("测试内容", filePath, "测试标题", "http://www.belvinia.com", (bool flag) => {
             Debug.Log("Show Share Panel");
         }, () => {
             Debug.Log("关闭面板");
@@ -83,9 +84,10 @@ public class iOSDemo : MonoBehaviour {
     }
 
     public void DirectShare() {
-        File.WriteAllBytes(Application.persistentDataPath + "/Sceenshot.jpg", ScreenCapture.CaptureScreenshotAsTexture().EncodeToJPG());
+        string filePath = Application.persistentDataPath + "/Sceenshot.jpg";
+        File.WriteAllBytes(filePath, ScreenCapture.CaptureScreenshotAsTexture().EncodeToJPG());
 
-        TJSDKBase.Instance.Share(Platform.QQ, "测试内容", Application.persistentDataPath + "/Sceenshot.jpg", "测试标题", "http://www.belvinia.com", (bool flag) => {
+        TJSDKBase.Instance.Share(Platform.QQ, "测试内容", filePath, "测试标题", "http://www.belvinia.com", (bool flag) => {
             Debug.Log("Direct Share");
         });
     }
