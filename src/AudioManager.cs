@@ -53,14 +53,11 @@ public class AudioManager : MonoBehaviour
     {
         get
         {
-            using (List<AudioSource>.Enumerator enumerator = AudioManager.AudioSrc.GetEnumerator())
+            foreach (AudioSource audioSource in AudioManager.AudioSrc)
             {
-                while (enumerator.MoveNext())
+                if (audioSource.isPlaying)
                 {
-                    if (enumerator.Current.isPlaying)
-                    {
-                        return true;
-                    }
+                    return true;
                 }
             }
             return false;
@@ -73,20 +70,16 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public static void Play(int id, bool loop = false)
     {
-        using (List<AudioSource>.Enumerator enumerator = AudioManager.AudioSrc.GetEnumerator())
+        foreach (AudioSource audioSource in AudioManager.AudioSrc)
         {
-            while (enumerator.MoveNext())
+            if (!audioSource.isPlaying)
             {
-                AudioSource audioSource = enumerator.Current;
-                if (!audioSource.isPlaying)
-                {
-                    // id indexes AudioCp directly; an id outside the array throws.
-                    audioSource.clip = AudioManager.Instance.AudioCp[id];
-                    audioSource.volume = AudioManager.VolumeCtrl(id);
-                    audioSource.loop = loop;
-                    audioSource.Play();
-                    return;
-                }
+                // id indexes AudioCp directly; an id outside the array throws.
+                audioSource.clip = AudioManager.Instance.AudioCp[id];
+                audioSource.volume = AudioManager.VolumeCtrl(id);
+                audioSource.loop = loop;
+                audioSource.Play();
+                return;
             }
         }
         AudioManager.AudioSrc.Add(AudioManager.Instance.gameObject.AddComponent<AudioSource>());
@@ -103,15 +96,11 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public static void Stop(int id)
     {
-        using (List<AudioSource>.Enumerator enumerator = AudioManager.AudioSrc.GetEnumerator())
+        foreach (AudioSource audioSource in AudioManager.AudioSrc)
         {
-            while (enumerator.MoveNext())
+            if (audioSource.isPlaying && audioSource.clip == AudioManager.Instance.AudioCp[id])
             {
-                AudioSource audioSource = enumerator.Current;
-                if (audioSource.isPlaying && audioSource.clip == AudioManager.Instance.AudioCp[id])
-                {
-                    audioSource.Stop();
-                }
+                audioSource.Stop();
             }
         }
     }

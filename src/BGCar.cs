@@ -17,10 +17,9 @@ public class BGCar : MonoBehaviour
 	{
 		// Each pass resets to x = -7, waits 10–15 s, then slides to x = 7 over 2.5 s; the slide
 		// runs on its own while the next pass starts.
-		DateSetting.SetLocalPositionX(base.transform, -7f);
+		base.transform.SetLocalPositionX(-7f);
 		yield return new WaitForSeconds(UnityEngine.Random.Range(10f, 15f));
-		base.transform.DOLocalMoveX(7f, 2.5f, false).SetEase(Ease.Linear);
+		base.transform.DOLocalMoveX(7f, 2.5f).SetEase(Ease.Linear);
 		base.StartCoroutine(this.Move());
-		yield break;
 	}
 }

@@ -40,7 +40,6 @@ public class BGCharacter : MonoBehaviour
 		this.SRState.sprite = this.SPState[1];
 		yield return new WaitForSeconds(BGCharacter.CD);
 		base.StartCoroutine("Breath");
-		yield break;
 	}
 
 	private IEnumerator GetScore()
@@ -53,7 +52,6 @@ public class BGCharacter : MonoBehaviour
 		this.SRState.sprite = this.SPState[2];
 		yield return new WaitForSeconds(BGCharacter.CD * 2f);
 		base.StartCoroutine("Breath");
-		yield break;
 	}
 
 	/// <summary>

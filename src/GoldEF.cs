@@ -20,12 +20,11 @@ public class GoldEF : MonoBehaviour
 		this.SR.DOFade(0f, 0.1f);
 		yield return new WaitForSeconds(0.1f);
 		this.SR2.DOFade(0f, 0.6f).SetEase(Ease.Linear);
-		this.SR2.transform.DOMoveY(base.transform.position.y + 1.5f, 0.6f, false);
+		this.SR2.transform.DOMoveY(base.transform.position.y + 1.5f, 0.6f);
 		// Scale x to -1 every 0.2 s, three times, fills the 0.6 s float with a flip effect.
 		this.SR2.transform.DOScaleX(-1f, 0.2f).SetLoops(3, LoopType.Restart);
 		yield return new WaitForSeconds(0.6f);
-		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
+		Destroy(base.gameObject);
 	}
 
 	private SpriteRenderer SR;

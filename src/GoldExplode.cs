@@ -27,16 +27,16 @@ public class GoldExplode : MonoBehaviour
         // A fixed seed makes every burst lay out the coins the same way; the global generator is
         // reseeded from the current time afterwards so other random calls are not left repeating.
         UnityEngine.Random.seed = 41243;
-        foreach (Transform transform in this.Gold)
+        foreach (Transform coin in this.Gold)
         {
-            transform.localScale = Vector3.one * UnityEngine.Random.Range(0.45f, 0.8f);
-            float num = (float)UnityEngine.Random.Range(0, 360);
+            coin.localScale = Vector3.one * UnityEngine.Random.Range(0.45f, 0.8f);
+            float angle = UnityEngine.Random.Range(0, 360);
             // Picks a whole-degree angle, converts it to radians and scales the unit direction to
             // a 100–300 local distance.
-            Vector3 tdemand = new Vector3(Mathf.Cos(num * 0.017453292f), Mathf.Sin(num * 0.017453292f), 0f) * (float)UnityEngine.Random.Range(100, 300);
+            Vector3 target = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0f) * UnityEngine.Random.Range(100, 300);
             // Each coin starts at the centre and reaches its spot in 0.5 s after a delay of up to
             // 0.3 s.
-            transform.DOLocalMove(tdemand, 0.5f, false).ChangeStartValue(Vector3.zero, -1f).SetDelay(UnityEngine.Random.Range(0f, 0.3f));
+            coin.DOLocalMove(target, 0.5f).ChangeStartValue(Vector3.zero).SetDelay(UnityEngine.Random.Range(0f, 0.3f));
         }
         UnityEngine.Random.seed = MyFunction.ConvertDateTimeInt(DateTime.Now);
     }
