@@ -242,7 +242,7 @@ public class FinishCtrl : SceneCtrl
         TJGA.Event("Replay");
         GameManager.instance.CloseScene(GameManager.SceneName.Finish);
         GameManager.instance.Scenes[1].CG.DOKill();
-        GameManager.instance.Scenes[1].CG.DOFade(1, 0.2f); ;
+        GameManager.instance.Scenes[1].CG.DOFade(1, 0.2f);
         GameCtrl.instance.StartGame();
 
         if (GameManager.IsNoAD()) { return; }
@@ -257,11 +257,10 @@ public class FinishCtrl : SceneCtrl
         byte[] bytes = ShareManager.instance.screenShot.EncodeToJPG();
         string filePath = string.Format("{0}/shareimg.jpg", Application.persistentDataPath);
         File.WriteAllBytes(filePath, bytes);
-        string descPath = "疯狂投篮，全新的玩法，超好玩，简直有毒啊!";
+        string desc = "疯狂投篮，全新的玩法，超好玩，简直有毒啊!";
 
-        string hrefpath = string.Empty;
-        hrefpath = TJSDKBase.Instance.sharePath;
-        TJSDKBase.Instance.Share("疯狂投篮", descPath, filePath, hrefpath, delegate (bool b)
+        string hrefpath = TJSDKBase.Instance.sharePath;
+        TJSDKBase.Instance.Share("疯狂投篮", desc, filePath, hrefpath, delegate (bool b)
         {
 
         }, null);

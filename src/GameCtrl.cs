@@ -133,7 +133,7 @@ public class GameCtrl : SceneCtrl
                         }
                     }
                 }
-                else if (TimeImg.color.r != 0x12 / (float)0xff)
+                else if (TimeImg.color.r != 18 / 255f)
                 {
                     if (DOTween.IsTweening(TimeImg))
                     {
@@ -170,7 +170,7 @@ public class GameCtrl : SceneCtrl
                 }
                 if (BlackImg.color.a == 0)
                 {
-                    BlackImg.DOFade(180f / 0xff, 1);
+                    BlackImg.DOFade(180f / 255, 1);
                 }
             }
             lefttime = value;
