@@ -27,7 +27,7 @@ public class BuyBallCtrl : SceneCtrl {
         Ballimg.gameObject.SetActive(false);
         BtnBuy.sprite = BtnSp[0];
         BtnGold.SetActive(true);
-        ChenckBuy();
+        CheckBuy();
     }
 
     //----------小球特效----------//
@@ -73,7 +73,7 @@ public class BuyBallCtrl : SceneCtrl {
 
     private bool isStartGame = false;
 
-    private void ChenckBuy() {
+    private void CheckBuy() {
         if (GameManager.Gold >= 200) {
             BtnBuy.color = Color.white;
             BtnBuy.gameObject.GetComponent<Button>().enabled = true;
@@ -146,7 +146,7 @@ public class BuyBallCtrl : SceneCtrl {
             PlayerPrefs.SetInt("ADTimes", GameManager.ADTimes);
             GameManager.Gold += 20;
             TJGA.Event("jl");
-            ChenckBuy();
+            CheckBuy();
             if (GameManager.ADTimes >= 5) {
                 freeGridGo.SetActive(false);
             }

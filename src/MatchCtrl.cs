@@ -263,44 +263,44 @@ public class MatchCtrl : SceneCtrl
         AudioManager.Play(14);
         if (CurrentLv > 6 && !PlayerPrefs.HasKey("MatchReard" + CurrentMatch))
         {
-            int g = 0;
-            int i = 0;
+            int gold = 0;
+            int ballID = 0;
             switch (CurrentMatch)
             {
                 case 0:
-                    g = 100;
-                    i = 31;
+                    gold = 100;
+                    ballID = 31;
                     break;
                 case 1:
-                    g = 100;
-                    i = 32;
+                    gold = 100;
+                    ballID = 32;
                     break;
                 case 2:
-                    g = 200;
-                    i = 33;
+                    gold = 200;
+                    ballID = 33;
                     break;
                 case 3:
-                    g = 200;
-                    i = 34;
+                    gold = 200;
+                    ballID = 34;
                     break;
                 case 4:
-                    g = 300;
-                    i = 35;
+                    gold = 300;
+                    ballID = 35;
                     break;
                 case 5:
-                    g = 300;
-                    i = 36;
+                    gold = 300;
+                    ballID = 36;
                     break;
                 case 6:
-                    g = 400;
-                    i = 37;
+                    gold = 400;
+                    ballID = 37;
                     break;
             }
 
-            Reward2Ctrl.GoldNum = g;
-            Reward2Ctrl.BallID = i;
-            GameManager.Gold += g;
-            PlayerPrefs.SetInt("Ball" + i, 0);
+            Reward2Ctrl.GoldNum = gold;
+            Reward2Ctrl.BallID = ballID;
+            GameManager.Gold += gold;
+            PlayerPrefs.SetInt("Ball" + ballID, 0);
             GameManager.instance.OpenScene(GameManager.SceneName.Reward2);
             // Sets the claim flag after the reward is granted. Only the key's presence matters,
             // not its value.

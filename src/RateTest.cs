@@ -5,52 +5,52 @@ using UnityEngine.UI;
 
 public class RateTest : MonoBehaviour {
     public Dropdown dropDownItem;
-    private List<string> temoNames = new List<string>();
+    private List<string> channelNames = new List<string>();
     // Use this for initialization
     void Start() {
         TJSDKBase.Instance.Setup();
 
-        temoNames.Add("unknown");
-        temoNames.Add("appstore");
-        temoNames.Add("google");
-        temoNames.Add("oppo");
-        temoNames.Add("vivo");
+        channelNames.Add("unknown");
+        channelNames.Add("appstore");
+        channelNames.Add("google");
+        channelNames.Add("oppo");
+        channelNames.Add("vivo");
 
-        temoNames.Add("huawei");
-        temoNames.Add("meizu");
-        temoNames.Add("jinli");
-        temoNames.Add("lenovo");
-        temoNames.Add("coolpay");
+        channelNames.Add("huawei");
+        channelNames.Add("meizu");
+        channelNames.Add("jinli");
+        channelNames.Add("lenovo");
+        channelNames.Add("coolpay");
 
-        temoNames.Add("yyb");
-        temoNames.Add("qihoo");
-        temoNames.Add("xiaomi");
-        temoNames.Add("m4399");
-        temoNames.Add("jiuyou");
+        channelNames.Add("yyb");
+        channelNames.Add("qihoo");
+        channelNames.Add("xiaomi");
+        channelNames.Add("m4399");
+        channelNames.Add("jiuyou");
 
-        temoNames.Add("baidu");
-        temoNames.Add("nubia");
-        temoNames.Add("samsung");
-        temoNames.Add("taptap");
-        temoNames.Add("haoyou");
+        channelNames.Add("baidu");
+        channelNames.Add("nubia");
+        channelNames.Add("samsung");
+        channelNames.Add("taptap");
+        channelNames.Add("haoyou");
 
-        temoNames.Add("xiaoqi");
-        temoNames.Add("youyi");
-        temoNames.Add("sougou");
-        temoNames.Add("anzhi");
-        temoNames.Add("ppzs");
+        channelNames.Add("xiaoqi");
+        channelNames.Add("youyi");
+        channelNames.Add("sougou");
+        channelNames.Add("anzhi");
+        channelNames.Add("ppzs");
 
-        temoNames.Add("mmy");
-        temoNames.Add("dangle");
-        temoNames.Add("cczs");
-        temoNames.Add("guopan");
-        temoNames.Add("yyh");
+        channelNames.Add("mmy");
+        channelNames.Add("dangle");
+        channelNames.Add("cczs");
+        channelNames.Add("guopan");
+        channelNames.Add("yyh");
 
-        temoNames.Add("mzw");
-        temoNames.Add("tongbu");
-        temoNames.Add("yiwan");
+        channelNames.Add("mzw");
+        channelNames.Add("tongbu");
+        channelNames.Add("yiwan");
 
-        UpdateDropDownItem(temoNames);
+        UpdateDropDownItem(channelNames);
     }
 
     private void UpdateDropDownItem(List<string> showNames) {

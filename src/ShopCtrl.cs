@@ -381,22 +381,22 @@ public class ShopCtrl : SceneCtrl
         if (bo_buy)
         {
             bo_buy = false;
-            // Holds the price here, not gold: packs cost 6, 8 and 32.
-            int _gold = 0;
+            // Packs cost 6, 8 and 32.
+            int _price = 0;
             switch (_id)
             {
                 case (0):
-                    _gold = 6;
+                    _price = 6;
                     TJGA.Event("buy_pack1");
                     TJGA.Event("New_gift_bag");
                     break;
                 case (1):
-                    _gold = 8;
+                    _price = 8;
                     TJGA.Event("buy_pack2");
                     TJGA.Event("Event_sponsorship");
                     break;
                 case (2):
-                    _gold = 32;
+                    _price = 32;
                     TJGA.Event("buy_pack3");
                     TJGA.Event("Super_value_bag");
                     break;
@@ -404,7 +404,7 @@ public class ShopCtrl : SceneCtrl
             var param = new TJIap.Param();
             param.product.id = "礼包购买" + _id;
             param.product.name = "礼包购买" + _id;
-            param.product.price = _gold;
+            param.product.price = _price;
 
             param.cbi[VELMENEX.DevKit.EventType.发放奖励] = () =>
             {

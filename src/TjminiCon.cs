@@ -66,19 +66,19 @@ public class TjminiCon : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine("ChanckStateIcon");
+        StartCoroutine("CheckStateIcon");
         StartCoroutine("ShowWeiXin");
     }
 
     public void StartShow()
     {
-        StartCoroutine("ChanckState");
+        StartCoroutine("CheckState");
     }
 
     public void StopCon()
     {
-        StopCoroutine("ChanckState");
-        StopCoroutine("ChanckStateIcon");
+        StopCoroutine("CheckState");
+        StopCoroutine("CheckStateIcon");
     }
 
     public IEnumerator ShowWeiXin()
@@ -106,7 +106,7 @@ public class TjminiCon : MonoBehaviour
         StartCoroutine(AnimationWeixin());
     }
 
-    IEnumerator ChanckState()
+    IEnumerator CheckState()
     {
         if (TJMain.Instance.GetAdOpenState(ADTYPE.insert))
         {
@@ -141,7 +141,7 @@ public class TjminiCon : MonoBehaviour
         }
     }
 
-    public IEnumerator ChanckStateIcon()
+    public IEnumerator CheckStateIcon()
     {
         if (!TJMain.Instance.isIconReady())
         {
