@@ -44,7 +44,7 @@ public class MenuTests
         return WaitFor(play, "[MatchFinish]", 30);
     }
 
-    /// <summary>Job 10: tournaments are locked by title; a level's goal is shown and reaching it wins the level.</summary>
+    /// <summary>Tournaments are locked by title; a level's goal is shown and reaching it wins the level.</summary>
     [Fact]
     public void TournamentLockedByTitleThenALevelIsWon()
     {
@@ -151,7 +151,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 10: a finished tournament gives its gold and ball once.</summary>
+    /// <summary>A finished tournament gives its gold and ball once.</summary>
     [Fact]
     public void FinishedTournamentGivesItsRewardOnce()
     {
@@ -173,7 +173,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 10: the ticket pass, once paid, removes the daily fee.</summary>
+    /// <summary>The ticket pass, once paid, removes the daily fee.</summary>
     [Fact]
     public void TicketPassRemovesTheFeeOncePaid()
     {
@@ -192,7 +192,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 10: after a failure the suggested ball is offered; paid, it is owned, equipped and saves progress.</summary>
+    /// <summary>After a failure the suggested ball is offered; paid, it is owned, equipped and saves progress.</summary>
     [Fact]
     public void SuggestedBallBoughtAfterAFailure()
     {
@@ -217,7 +217,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 11: the shop's tabs, a gold pack above 3 removes ads, and gift packs.</summary>
+    /// <summary>The shop's tabs, a gold pack above 3 removes ads, and gift packs.</summary>
     [Fact]
     public void ShopSellsGoldAndGiftPacks()
     {
@@ -240,7 +240,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 11: free coins by video give 20 each, five at most, counted across restarts.</summary>
+    /// <summary>Free coins by video give 20 each, five at most, counted across restarts.</summary>
     [Fact]
     public void FreeCoinsByVideoStopAtFive()
     {
@@ -261,7 +261,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 11: a ball tile equips an owned ball; a locked one shows the buy button, which owns it once paid.</summary>
+    /// <summary>A ball tile equips an owned ball; a locked one shows the buy button, which owns it once paid.</summary>
     [Fact]
     public void ShopBallTilesChooseAndBuy()
     {
@@ -292,7 +292,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 11: the background page tells how to unlock a locked background and leaving on an unlocked one picks it.</summary>
+    /// <summary>The background page tells how to unlock a locked background and leaving on an unlocked one picks it.</summary>
     [Fact]
     public void ShopBackgroundPage()
     {
@@ -310,7 +310,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 12: the ball carousel has 39 balls; an owned one is equipped and Choose on it starts a game with it.</summary>
+    /// <summary>The ball carousel has 39 balls; an owned one is equipped and Choose on it starts a game with it.</summary>
     [Fact]
     public void BallPickerEquipsAnOwnedBallAndPlays()
     {
@@ -340,7 +340,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 13: the background carousel has 5 backgrounds; an unlocked one is chosen, a locked one can't be.</summary>
+    /// <summary>The background carousel has 5 backgrounds; an unlocked one is chosen, a locked one can't be.</summary>
     [Fact]
     public void BackgroundPickerChoosesOnlyUnlocked()
     {
@@ -370,7 +370,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 14: after a round the statistics show its games and goals and a rank from the best score.</summary>
+    /// <summary>After a round the statistics show its games and goals and a rank from the best score.</summary>
     [Fact]
     public void StatisticsShowARankFromTheBestScore()
     {
@@ -413,7 +413,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 15: a redeem code gives its gold and ball.</summary>
+    /// <summary>A redeem code gives its gold and ball.</summary>
     [Fact]
     public void RedeemCodeGivesItsReward()
     {
@@ -457,7 +457,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 16: the sound and vibration switches show their Off marks and are saved.</summary>
+    /// <summary>The sound and vibration switches show their Off marks and are saved.</summary>
     [Fact]
     public void SoundAndVibrationSwitchesAreSaved()
     {
@@ -481,7 +481,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 17: remove-ads on home: unpaid leaves the banner, paid removes ads for good.</summary>
+    /// <summary>Remove-ads on home: unpaid leaves the banner, paid removes ads for good.</summary>
     [Fact]
     public void RemoveAdsOnHomeNeedsPayment()
     {
@@ -504,7 +504,7 @@ public class MenuTests
         }
     }
 
-    /// <summary>Job 18: the same screens read in English on an English system and in Chinese otherwise.</summary>
+    /// <summary>The same screens read in English on an English system and in Chinese otherwise.</summary>
     [Fact]
     public void TextsFollowTheSystemLanguage()
     {

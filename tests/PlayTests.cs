@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 9 of DESIGN §2 (launch, the arcade and the timed round, scoring, ball skills, pause,
-/// revive, the finish screen, achievements), played through the host, then the rules they rest on.
+/// Launch, the arcade and the timed round, scoring, ball skills, pause, revive, the finish screen
+/// and achievements, played through the host, then the rules they rest on.
 /// </summary>
 public class PlayTests
 {
@@ -51,7 +51,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 1: home with its labels, ball 0 and scene 0 owned, English names; progress kept on restart.
+    /// Home with its labels, ball 0 and scene 0 owned, English names; progress kept on restart.
     /// </summary>
     [Fact]
     public void LaunchOpensHomeWithSavedProgress()
@@ -87,7 +87,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 1: a screen twice as high as wide moves the home screen's bottom buttons.
+    /// A screen twice as high as wide moves the home screen's bottom buttons.
     /// </summary>
     [Fact]
     public void TallScreenUsesTheAlternateHomeLayout()
@@ -101,7 +101,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 2: clock from the first throw, refill on a goal, slow motion, 2.5 s grace, finish.
+    /// Clock from the first throw, refill on a goal, slow motion, 2.5 s grace, finish.
     /// </summary>
     [Fact]
     public void ArcadeRoundRunsOutToTheFinishScreen()
@@ -135,7 +135,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 3: the mode switch on home, 60 s from the first throw, +1 s a goal, then finish.
+    /// The mode switch on home, 60 s from the first throw, +1 s a goal, then finish.
     /// </summary>
     [Fact]
     public void TimedRoundAddsASecondPerGoal()
@@ -166,7 +166,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 4: combo rate, a coin a goal, best combo, the record and its new-record banner.
+    /// Combo rate, a coin a goal, best combo, the record and its new-record banner.
     /// </summary>
     [Fact]
     public void GoalsScoreByComboAndRaiseTheRecord()
@@ -207,7 +207,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 4: swish, high arc, bank and buzzer each count in their own stat and tip.
+    /// Swish, high arc, bank and buzzer each count in their own stat and tip.
     /// </summary>
     [Fact]
     public void ShotTypesAreCountedApart()
@@ -236,7 +236,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 5: the equipped ball's skill fires: Smaller after a swish, Resurrection at time-out.
+    /// The equipped ball's skill fires: Smaller after a swish, Resurrection at time-out.
     /// </summary>
     [Fact]
     public void EquippedBallSkillsFire()
@@ -274,7 +274,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 6: pause freezes time, continue, home; an unsaved match level rolls back.
+    /// Pause freezes time, continue, home; an unsaved match level rolls back.
     /// </summary>
     [Fact]
     public void PauseFreezesTheRoundAndHomeRollsBackAnUnsavedMatchLevel()
@@ -317,7 +317,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 7: the revive video goes on with the score and a bar for it; the next time-out ends.
+    /// The revive video goes on with the score and a bar for it; the next time-out ends.
     /// </summary>
     [Fact]
     public void ReviveByVideoContinuesTheRound()
@@ -350,7 +350,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Rule of job 2: the revive offer needs 50 points, the record within 20, and ads.
+    /// The revive offer needs 50 points, the record within 20, and ads.
     /// </summary>
     [Fact]
     public void ReviveOfferNeedsFiftyPointsNearTheRecordWithAds()
@@ -391,7 +391,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 8: replay starts a fresh round, home goes back; each round is counted.
+    /// Replay starts a fresh round, home goes back; each round is counted.
     /// </summary>
     [Fact]
     public void FinishScreenReplaysOrGoesHome()
@@ -420,7 +420,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 8: free gold by video once a round; the free gift, doubled by a video.
+    /// Free gold by video once a round; the free gift, doubled by a video.
     /// </summary>
     [Fact]
     public void FinishGivesFreeGoldAndADoubledGift()
@@ -453,7 +453,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Rule of job 8: the gift waits 5 min after one claim, 15 after two, from GiftTime.
+    /// The gift waits 5 min after one claim, 15 after two, from GiftTime.
     /// </summary>
     [Fact]
     public void FreeGiftWaitsItsCooldown()
@@ -500,7 +500,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 8: the new-ball box opens for 200 gold (not below), then plays with the ball.
+    /// The new-ball box opens for 200 gold (not below), then plays with the ball.
     /// </summary>
     [Fact]
     public void NewBallOfferOpensABoxAndPlaysWithTheBall()
@@ -536,7 +536,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 8: share writes shareimg.jpg as a JPEG; the rating prompt opens the store once.
+    /// Share writes shareimg.jpg as a JPEG; the rating prompt opens the store once.
     /// </summary>
     [Fact]
     public void FinishSharesAScreenshotAndRatesOnce()
@@ -565,7 +565,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Job 9: eight goals met light the red dot; level up gives gold, a ball and a title.
+    /// Eight goals met light the red dot; level up gives gold, a ball and a title.
     /// </summary>
     [Fact]
     public void AchievementsLevelUpForGoldAndABall()
@@ -612,7 +612,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Rule of job 9: no level-up a goal short; the surplus carries over to the next level.
+    /// No level-up a goal short; the surplus carries over to the next level.
     /// </summary>
     [Fact]
     public void AchievementSurplusCarriesOver()
@@ -646,7 +646,7 @@ public class PlayTests
     }
 
     /// <summary>
-    /// Rule of job 2: the bar refills to 7 s less 0.04 s a point, 3 s at least.
+    /// The bar refills to 7 s less 0.04 s a point, 3 s at least.
     /// </summary>
     [Fact]
     public void ArcadeBarShrinksWithScoreToThreeSeconds()

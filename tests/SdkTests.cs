@@ -51,7 +51,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 19: Home/Help opens the tutorial and its button starts a playable game.
+    /// Home/Help opens the tutorial and its button starts a playable game.
     /// </summary>
     [Fact]
     public void TutorialStartsAGame()
@@ -73,7 +73,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 20: ForceY typed into the GM panel makes the flick that scores by default fall short.
+    /// ForceY typed into the GM panel makes the flick that scores by default fall short.
     /// </summary>
     [Fact]
     public void PhysicsPanelTunesTheThrow()
@@ -91,7 +91,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 20: bounce is clamped to 0..1 as shown; text that is no number changes nothing.
+    /// Bounce is clamped to 0..1 as shown; text that is no number changes nothing.
     /// </summary>
     [Fact]
     public void PhysicsPanelClampsBounceAndKeepsValuesOnBadText()
@@ -115,7 +115,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 21: the back key on home quits through the UC channel SDK's exit; in a game it does not.
+    /// The back key on home quits through the UC channel SDK's exit; in a game it does not.
     /// </summary>
     [Fact]
     public void BackKeyOnHomeQuitsThroughChannelSdk()
@@ -132,7 +132,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 22: the insert promo once at launch, the WeChat promo after a second, both hidden in a game.
+    /// The insert promo once at launch, the WeChat promo after a second, both hidden in a game.
     /// </summary>
     [Fact]
     public void PromoInsertAtLaunchAndWeChatAfterASecond()
@@ -160,7 +160,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 22: with ads removed neither the insert nor the WeChat promo shows.
+    /// With ads removed neither the insert nor the WeChat promo shows.
     /// </summary>
     [Fact]
     public void PromosStayHiddenWithAdsRemoved()
@@ -176,7 +176,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 23: banner in a game, interstitial on pause, free coins for a rewarded video via the module.
+    /// Banner in a game, interstitial on pause, free coins for a rewarded video via the module.
     /// </summary>
     [Fact]
     public void AdsBannerInterstitialAndReward()
@@ -204,7 +204,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 23: a rewarded video falls back from reward1 to reward2 to reward3 to the no-ad notice.
+    /// A rewarded video falls back from reward1 to reward2 to reward3 to the no-ad notice.
     /// </summary>
     [Fact]
     public void RewardFallsBackToTheNoAdNotice()
@@ -227,7 +227,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 23: a shown ad raises its module's weight, so the next one goes to the other module.
+    /// A shown ad raises its module's weight, so the next one goes to the other module.
     /// </summary>
     [Fact]
     public void AdWeightsTakeModulesInTurn()
@@ -243,7 +243,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 24: events, timed events and level start/finish/fail reach the analytics module and Umeng.
+    /// Events, timed events and level start/finish/fail reach the analytics module and Umeng.
     /// </summary>
     [Fact]
     public void AnalyticsReachModuleAndUmeng()
@@ -283,7 +283,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 25: a shop gold pack through the UC channel SDK: nothing when unpaid, the gold when paid.
+    /// A shop gold pack through the UC channel SDK: nothing when unpaid, the gold when paid.
     /// </summary>
     [Fact]
     public void GoldPackThroughUcSdk()
@@ -307,7 +307,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Rule of job 25: the unpaid answer grants no gift pack, no ad-removing gold pack, no ad removal.
+    /// The unpaid answer grants no gift pack, no ad-removing gold pack, no ad removal.
     /// </summary>
     [Fact]
     public void UnpaidAnswerGrantsNothing()
@@ -327,7 +327,7 @@ public class SdkTests
     }
 
     /// <summary>
-    /// Job 26: the demo scene's GUILayout buttons, RateTest's channel dropdown and iOSDemo's buttons.
+    /// The demo scene's GUILayout buttons, RateTest's channel dropdown and iOSDemo's buttons.
     /// </summary>
     [Fact]
     public void DemoSceneButtons()
