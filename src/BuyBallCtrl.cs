@@ -141,7 +141,7 @@ public class BuyBallCtrl : SceneCtrl {
         TJAds.Param param = new TJAds.Param();
         // Only a reward callback grants 20 gold. The count is saved right away, so the 5-ad cap
         // lasts across sessions.
-        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, new System.Action(() => {
+        param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () => {
             GameManager.ADTimes += 1;
             PlayerPrefs.SetInt("ADTimes", GameManager.ADTimes);
             GameManager.Gold += 20;
@@ -150,10 +150,10 @@ public class BuyBallCtrl : SceneCtrl {
             if (GameManager.ADTimes >= 5) {
                 freeGridGo.SetActive(false);
             }
-        }));
+        });
         // Both no-reward and no-ad show the same notice.
-        param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, new System.Action(() => { StartCoroutine(GameManager.instance.ShowNoAd()); }));
-        param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, new System.Action(() => { StartCoroutine(GameManager.instance.ShowNoAd()); }));
+        param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () => { StartCoroutine(GameManager.instance.ShowNoAd()); });
+        param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () => { StartCoroutine(GameManager.instance.ShowNoAd()); });
         TJAds.ShowReward(param);
     }
 }
